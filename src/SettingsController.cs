@@ -227,3 +227,81 @@ public class SettingValue
         return (T)System.Convert.ChangeType(Value, typeof(T));
     }
 }
+
+/// <summary>
+/// Holds every setting registered by SettingsNames.Load, loaded from PlayerPrefs on first use.
+/// </summary>
+public static class SettingsController
+{
+    private static System.Collections.Generic.Dictionary<SettingsNames.SettingName, SettingValue> settings;
+
+    static SettingsController()
+    {
+        settings = new System.Collections.Generic.Dictionary<SettingsNames.SettingName, SettingValue>();
+        SettingsNames.Load();
+        LoadFromDisk();
+    }
+
+    public static void AddSetting(SettingValue setting)
+    {
+        settings[setting.Name] = setting;
+    }
+
+    public static T GetValue<T>(SettingsNames.SettingName name)
+    {
+        return settings[name].Get<T>();
+    }
+
+    /// <summary>
+    /// Sets the value in memory only; SaveToDisk stores it.
+    /// </summary>
+    public static void SetValue<T>(SettingsNames.SettingName name, T value)
+    {
+        settings[name].Set(value);
+    }
+
+    public static void LoadFromDisk()
+    {
+        foreach (var setting in settings.Values)
+        {
+            setting.Load();
+        }
+    }
+
+    public static void SaveToDisk()
+    {
+        foreach (var setting in settings.Values)
+        {
+            setting.Save();
+        }
+
+        PlayerPrefs.Save();
+    }
+
+    public static void OnSettingChanged(SettingsNames.SettingName name, object value)
+    {
+        settings[name].Set(value);
+    }
+
+    /// <summary>
+    /// Shows the stored value on the object's Slider (in the setting's range) or InputField.
+    /// </summary>
+    public static void OnSettingLoad(SettingsNames.SettingName name, GameObject gameObject)
+    {
+        var setting = settings[name];
+
+        var slider = gameObject.GetComponent<Slider>();
+        if (slider != null)
+        {
+            slider.minValue = System.Convert.ToSingle(setting.MinValue);
+            slider.maxValue = System.Convert.ToSingle(setting.MaxValue);
+            slider.value = setting.Get<float>();
+        }
+
+        var inputField = gameObject.GetComponent<InputField>();
+        if (inputField != null)
+        {
+            inputField.text = setting.Get<string>();
+        }
+    }
+}
