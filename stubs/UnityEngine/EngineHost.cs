@@ -56,7 +56,19 @@ namespace UnityEngine
                     yield return g;
         }
 
-        public static void Press(KeyCode key) { Input.down.Add(key); }
+        /// <summary>Presses a key, or the first key of an Input Manager button or axis, for one frame.</summary>
+        public static bool Press(string name)
+        {
+            KeyCode[] keys;
+            if (Input.buttons.TryGetValue(name, out keys) || Input.axes.TryGetValue(name, out keys))
+                name = keys[0].ToString();
+            KeyCode key;
+            if (!Enum.TryParse(name, true, out key))
+                return false;
+            Input.down.Add(key);
+            return true;
+        }
+
         public static void MapButton(string name, params KeyCode[] keys) { Input.buttons[name] = keys; }
         public static void MapAxis(string name, KeyCode positive, KeyCode negative) { Input.axes[name] = new[] { positive, negative }; }
 
