@@ -141,7 +141,10 @@ public static class Program
                 var p = player.PropertiesInstance;
                 string line = string.Format("player {0}: score {1}, #{2}", p.Name, p.Score, p.Position);
                 if (player.CreatedPhysicalObject != null)
-                    line += " at " + player.CreatedPhysicalObject.Locator.Torso.transform.position;
+                {
+                    var torso = player.CreatedPhysicalObject.Locator.TorsoRigidBody;
+                    line += string.Format(" at {0}, velocity {1}, gravity {2}{3}", torso.transform.position, torso.velocity, torso.gravityScale, torso.GetComponent<ConstantForce2D>() != null ? ", constant force" : "");
+                }
                 line += (p.Spawned ? ", spawned" : "") + (p.Started ? ", started" : "") + (p.GameOver ? ", game over" : "") + (p.Killed ? ", killed" : "");
                 foreach (var action in p.Actions)
                     line += string.Format(", {0} {1:0.0}s left", action.ActionName, action.RemainingTime);

@@ -64,6 +64,9 @@ public static class Scenes
         controller.PhysicsSpawnPoint = Obj("PhysicsSpawnPoint", null, 0, 8);
         controller.HighScoreSpawnPoint = highScoreSpawnPoint.gameObject;
         var arena = Obj("Arena", null, 0, 0);
+        var entry = Add<TeleportPoint>("ArenaEntry", null, 0, 6);
+        entry.TagCollider = "Player";
+        entry.Destination = Obj("ArenaStart", arena, 0, 4);
         controller.GameOverArea = Add<GameOverPoint>("GameOverArea", arena, 0, -6).gameObject;
         controller.GameOverArea.GetComponent<GameOverPoint>().TagCollider = "Player";
         controller.Actions = Actions();

@@ -71,9 +71,8 @@ public class GamePlayer : MonoBehaviour
             // destroyed.
             if (PropertiesInstance.Actions.Count == 0)
             {
-                // The cost is added, not taken, so with a positive PointsCost buying raises the
-                // score.
-                PropertiesInstance.Score += action.PointsCost;
+                // The cost is taken from the score.
+                PropertiesInstance.Score -= action.PointsCost;
                 // The action template is cloned so each player gets its own timer and state.
                 ActionBase obj = Instantiate(action);
                 obj.Player = this;

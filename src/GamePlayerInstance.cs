@@ -106,8 +106,7 @@ public class GamePlayerInstance : MonoBehaviour
         foreach (Rigidbody2D rb in Object.GetComponentsInChildren<Rigidbody2D>())
         {
             rb.bodyType = type;
-            // The simulated argument is ignored here; bodies are always left unsimulated.
-            rb.simulated = false;
+            rb.simulated = simulated;
         }
     }
 

@@ -45,6 +45,6 @@ public class PopulateActions : MonoBehaviour
 
         // Each row sits 70 units below the prefab's position per index, so row 3 is 210 lower.
         title.rectTransform.position = new Vector2(title.rectTransform.position.x, title.rectTransform.position.y - (70 * position));
-        desc.rectTransform.position = new Vector2(title.rectTransform.position.x, title.rectTransform.position.y - (70 * position));
+        desc.rectTransform.position = new Vector2(desc.rectTransform.position.x, desc.rectTransform.position.y - (70 * position));
     }
 }

@@ -19,6 +19,7 @@ static class Game
     {
         SceneManager.LoadScene(scene);
         Frames(2);
+        EngineHost.Played.Clear();
     }
 
     /// <summary>Title, then Single player: the board with its eight bots.</summary>
@@ -38,6 +39,14 @@ static class Game
     {
         for (int i = 0; i < count; i++)
             EngineHost.Frame();
+    }
+
+    /// <summary>Runs frames until the condition holds, for at most that many seconds of game time.</summary>
+    public static void Until(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * Program.FramesPerSecond && !condition(); i++)
+            EngineHost.Frame();
+        Xunit.Assert.True(condition());
     }
 
     public static GamePlayer Player(string name)
