@@ -239,13 +239,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime = 0.02f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float time { get { return EngineHost.time; } }
     }
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
@@ -262,9 +259,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random random = new System.Random();
+        private static readonly System.Random random = new System.Random();
 
-        public static void InitState(int seed) { random = new System.Random(seed); }
         // The int overload excludes its top, the float one doesn't.
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
@@ -278,7 +274,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>(), axes = new Dictionary<string, KeyCode[]>();
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetButton(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(down.Contains); }
         public static bool GetButtonUp(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(k => previous.Contains(k) && !down.Contains(k)); }
 

@@ -41,7 +41,5 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-        public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
     }
 }

@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Color color = Color.white;
+        public Color color = new Color(1, 1, 1);
         public bool enabled = true;
     }
 

@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
-        public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
+        public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
@@ -214,7 +214,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } }
 
         public bool CompareTag(string value) { return gameObject.CompareTag(value); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -253,8 +252,6 @@ namespace UnityEngine
         public Vector3 localPosition;
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         // Parent's position plus localPosition: children follow their parent.
         public Vector3 position

@@ -15,13 +15,13 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float gravityScale = 1;
-        public float mass = 1;
         public RigidbodyType2D bodyType;
         public bool simulated = true;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity = velocity + force * ((mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime) / mass);
+            // A mass of 1.
+            velocity = velocity + force * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
         }
 
         public bool IsSleeping() { return velocity.sqrMagnitude == 0 && angularVelocity == 0; }
@@ -49,7 +49,7 @@ namespace UnityEngine
         {
             var body = GetComponent<Rigidbody2D>();
             body.AddForce(force);
-            body.angularVelocity += torque * Time.fixedDeltaTime / body.mass;
+            body.angularVelocity += torque * Time.deltaTime;
         }
     }
 }
