@@ -196,7 +196,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            bool live = b.awoken && b.enabledField && b.gameObject.Live && !b.destroyed;
+            bool live = b.awoken && b.enabledField && b.gameObject.Live;
             if (live && !b.enabledCalled)
             {
                 b.enabledCalled = true;
