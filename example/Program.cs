@@ -94,10 +94,11 @@ public static class Program
             case "hit":
                 var player = BaseGameController.Instance == null ? null : BaseGameController.Instance.CurrentPlayers.Find(p => p.PropertiesInstance.Name == rest);
                 var who = player != null ? player.CreatedPhysicalObject.Locator.Torso : Find(rest);
-                if (who == null || who.GetComponent<Collider2D>() == null)
+                var collider = who == null ? null : who.GetComponent<Collider2D>();
+                if (collider == null)
                     Console.WriteLine("No player or collider named " + rest);
                 else
-                    target.SendMessage("OnTriggerEnter2D", who.GetComponent<Collider2D>());
+                    target.SendMessage("OnTriggerEnter2D", collider);
                 break;
             case "send":
                 target.SendMessage(rest);

@@ -143,28 +143,25 @@ namespace UnityEngine
     {
         public int width, height;
         internal Color[] pixels;
+
+        protected Texture(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            pixels = new Color[width * height];
+        }
     }
 
     public class RenderTexture : Texture
     {
         public static RenderTexture active;
 
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            pixels = new Color[width * height];
-        }
+        public RenderTexture(int width, int height, int depth) : base(width, height) { }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-            pixels = new Color[width * height];
-        }
+        public Texture2D(int width, int height) : base(width, height) { }
 
         public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 
