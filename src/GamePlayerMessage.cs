@@ -10,9 +10,9 @@ public class GamePlayerMessage : MonoBehaviour
     public float RemainingTime;
     
     // Use this for initialization
-    void Start()
+    void Awake()
     {
-        // Starts hidden, so a message shown before this Start runs is hidden again.
+        // Starts hidden until a message is shown.
         gameObject.SetActive(false);
         TextMessage = gameObject.GetComponentInChildren<Text>();
         

@@ -39,7 +39,13 @@ public class TwitchTests
                 toGame.WriteLine(":bob!bob@chat PRIVMSG #board :!leave");
                 Game.Until(() => players.Count == 1, 2);
 
-                Game.Do("click StartGame");
+                // A viewer may speak in the frame the game starts, before the pieces' first Update.
+                Program.Run("click StartGame");
+                BaseGameController.Instance.AddPlayerMessages("alice", new[] { "hello", "there" });
+                Game.Frames(1);
+                var message = players[0].CreatedHighScoreObject.Locator.PlayerMessage;
+                Assert.True(message.gameObject.activeSelf);
+                Assert.Equal("hello there", message.GetComponent<Text>().text);
                 Assert.Equal("PRIVMSG #board :Game started, the following commands are available for you:", fromGame.ReadLine());
                 Assert.Equal("PRIVMSG #board :!float, !leap, !spin, !double", fromGame.ReadLine());
 
