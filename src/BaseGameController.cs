@@ -266,9 +266,9 @@ public class BaseGameController : MonoBehaviour
                     // The int overload of Random.Range excludes the upper bound, so any body can
                     // be picked.
                     player.PrefabToCreateFrom = AvailablePlayerBodies[UnityEngine.Random.Range(0, AvailablePlayerBodies.Count())];
-                    // The colour is indexed by the current player count, so AvailableColors needs
+                    // The first colour no current player has is used, so AvailableColors needs
                     // at least MAX_PLAYERS entries.
-                    player.InitialColor = AvailableColors[CurrentPlayers.Count];
+                    player.InitialColor = AvailableColors.Except(CurrentPlayers.Select(x => x.InitialColor)).First();
 
                     CurrentPlayers.Add(player);
 

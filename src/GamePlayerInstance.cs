@@ -213,9 +213,9 @@ public class GamePlayerInstance : MonoBehaviour
 
     public void LateUpdate()
     {
-        // The body is frozen only after game over and once every part has come to rest, and only
-        // once.
-        if (Player.PropertiesInstance.Killed == false && Player.PropertiesInstance.GameOver == true && IsSleeping())
+        // The physical body is frozen only after game over and once every part has come to rest,
+        // and only once. The scoreboard copy is never simulated, so it takes no part.
+        if (this == Player.CreatedPhysicalObject && Player.PropertiesInstance.Killed == false && Player.PropertiesInstance.GameOver == true && IsSleeping())
         {
             Player.PropertiesInstance.Killed = true;
             ChangeAllRigidBodyTypeTo(RigidbodyType2D.Kinematic, false);

@@ -189,8 +189,8 @@ public class SettingValue
         else if (type == typeof(System.Boolean))
         {
             // A bool setting's DefaultValue must be a boxed int. On reading back, 0 becomes false
-            // and any other int becomes true.
-            Value = System.Convert.ChangeType(PlayerPrefs.GetInt(Enum.GetName(typeof(SettingsNames.SettingName), Name), DefaultValue == null? int.MinValue : (int)DefaultValue), type);
+            // and any other int becomes true; with no default and no stored key it is false.
+            Value = System.Convert.ChangeType(PlayerPrefs.GetInt(Enum.GetName(typeof(SettingsNames.SettingName), Name), DefaultValue == null? 0 : (int)DefaultValue), type);
         }
         else
         {
