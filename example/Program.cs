@@ -81,7 +81,11 @@ public static class Program
             case "click":
                 var button = target.GetComponent<Button>();
                 if (button != null && button.enabled && target.activeInHierarchy)
-                    button.onClick.Invoke();
+                {
+                    // As Unity's event system does, a handler's exception is logged and the game goes on.
+                    try { button.onClick.Invoke(); }
+                    catch (Exception e) { UnityEngine.Debug.LogError(e); }
+                }
                 else
                     Console.WriteLine(name + " is not an active, enabled button: nothing happens");
                 break;
