@@ -115,16 +115,16 @@ public class GamePlayerInstance : MonoBehaviour
     /// </summary>
     public bool IsSleeping()
     {
-        bool gameover = true;
+        bool sleeping = true;
         foreach (Rigidbody2D rb in Object.GetComponentsInChildren<Rigidbody2D>())
         {
             if (rb.IsSleeping() == false)
             {
-                gameover = false;
+                sleeping = false;
             }
         }
 
-        return gameover;
+        return sleeping;
     }
 
     public void ShowHideExtraText(bool enabled)

@@ -11,13 +11,13 @@ public class HazardColliderTest : MonoBehaviour
         if (other.gameObject.CompareTag(TagCollider))
         {
             // Joints are looked up only on the touched part itself, not its children.
-            var otherGame = other.gameObject.GetComponents<HingeJoint2D>();
+            var joints = other.gameObject.GetComponents<HingeJoint2D>();
 
-            if (otherGame.Length > 0)
+            if (joints.Length > 0)
             {
                 // The integer Range excludes the top, so every joint index can be picked.
-                int toDelete = Random.Range(0, otherGame.Length);
-                otherGame[toDelete].enabled = false;
+                int toDelete = Random.Range(0, joints.Length);
+                joints[toDelete].enabled = false;
             }
         }
     }

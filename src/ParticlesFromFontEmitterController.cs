@@ -86,7 +86,7 @@ public class ParticlesFromFontEmitterController : MonoBehaviour
     /// </summary>
     public IOrderedEnumerable<ParticlesFromFontEmitterLocator.ParticlePoint> GetParticles(RenderTextToTextureItem item, int maxParticles)
     {
-        List<ParticlesFromFontEmitterLocator.ParticlePoint> points2 = new List<ParticlesFromFontEmitterLocator.ParticlePoint>();
+        List<ParticlesFromFontEmitterLocator.ParticlePoint> points = new List<ParticlesFromFontEmitterLocator.ParticlePoint>();
 
         //read the rendered text texture and keep every bright pixel as a point
         for (int x = 0; x < item.RenderedTexture2D.width; x++)
@@ -97,7 +97,7 @@ public class ParticlesFromFontEmitterController : MonoBehaviour
                 // intensity value.
                 if (item.RenderedTexture2D.GetPixel(x, y).grayscale > .5f)
                 {
-                    points2.Add(new ParticlesFromFontEmitterLocator.ParticlePoint
+                    points.Add(new ParticlesFromFontEmitterLocator.ParticlePoint
                     {
                         Intensity = item.RenderedTexture2D.GetPixel(x, y).grayscale,
                         position = new Vector2(x, y)
@@ -106,7 +106,7 @@ public class ParticlesFromFontEmitterController : MonoBehaviour
             }
         }
 
-        return points2.OrderByDescending(x => x.Intensity);
+        return points.OrderByDescending(x => x.Intensity);
 
     }
 
