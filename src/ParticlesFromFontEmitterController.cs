@@ -40,7 +40,7 @@ public class ParticlesFromFontEmitterController : MonoBehaviour
         ParticlesFromFontRendererController.Instance.RenderTextToTexture(item);
     }
 
-    public void OnParticlesForTextRenderCompleteComeback(RenderTextToTextureItem item)
+    public void OnParticlesForTextRenderCompleteCallback(RenderTextToTextureItem item)
     {
 
         //use an existing particles system if one exists.

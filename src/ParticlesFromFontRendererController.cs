@@ -58,6 +58,6 @@ public class ParticlesFromFontRendererController : MonoBehaviour
         item.RenderedTextureArea = new Rect(0, 0, texture.width, texture.height);
         item.Renderer = this;
 
-        item.Controller.OnParticlesForTextRenderCompleteComeback(item);
+        item.Controller.OnParticlesForTextRenderCompleteCallback(item);
     }
 }
