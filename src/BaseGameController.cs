@@ -219,7 +219,7 @@ public class BaseGameController : MonoBehaviour
 
         // Indices 0 to MAX_PLAYERS-1 are all written, so the panel needs at least that many Text
         // children, in child order. Rows past the player count are blanked.
-        Text[] highscores = HighScoresPanel.GetComponentsInChildren<Text>() as Text[];
+        Text[] highscores = HighScoresPanel.GetComponentsInChildren<Text>();
 
         for (int i=0; i< MAX_PLAYERS; i++)
         {

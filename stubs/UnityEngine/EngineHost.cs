@@ -171,8 +171,8 @@ namespace UnityEngine
                 behaviours.Remove(b);
             }
             obj.destroyed = true;
-            if (obj is Component c2 && !c2.gameObject.destroyed && !(obj is Transform))
-                c2.gameObject.components.Remove(c2);
+            if (obj is Component component && !component.gameObject.destroyed && !(obj is Transform))
+                component.gameObject.components.Remove(component);
         }
 
         // Brings the messages of the object's subtree up to date: Awake once when live, OnEnable and
